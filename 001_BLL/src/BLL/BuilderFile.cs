@@ -38,7 +38,7 @@ namespace BLL
             BuildText += BuildUpdateProc(tablename, colums);
             BuildText += BuildDeleteProc(tablename, colums);
             BuildText += BuildSelectProc(tablename, colums);
-            BuildText += BuildSqlServerDeleteByWhereProc(tablename, colums);
+            BuildText += BuildDeleteListProc(tablename, colums);
             return BuildText;
         }
 
