@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using Model;
 using System.Data;
+using Common;
 using Build;
 using DAL;
 
@@ -17,13 +19,115 @@ namespace BLL
 
         public bool BuildALLFile()
         {
+            string path = Setting.FileSavePath;
+            DataTable tables = GetALLTables().Tables[0];
+            List<string> tableList = ClassConvert.ConvertToList(tables);
+            string procText = "";
+            foreach (DataRow table in tables.Rows)
+            {
+                string tablename = table["tablename"].ToString();
+                List<Colum> colums = ClassConvert.ColConvertToList(GetColums(Setting.Dbtype == "mssql" ? table["id"].ToString() : tablename).Tables[0]);
+                foreach (DataRow fk in GetFK(tablename).Rows)
+                {
+                    foreach (Colum colum in colums)
+                    {
+                        if (colum.ColumName == fk["fkcolumname"].ToString())
+                        {
+                            colum.IsFK = true;
+                            colum.FKTableName = fk["tablename"].ToString();
+                            colum.PKColumName = fk["pkcolumname"].ToString();
+                        }
+                    }
+                }
+                procText += BuldFile(tablename, colums, path);
+            }
+            WriteFile(path, Setting.ProcFileName, procText);
+
+            WriteFile(path, "Model/Model_Pagination.cs", BuildPagination());
+            WriteFile(path, "Model/Model_Selector.cs", BuildSelector());
+            WriteFile(path, "IDAL/IDAL.cs", BuildIDALInterFace());
+            WriteFile(path, "IDAL/Define.cs", BuildDefine());
+            WriteFile(path, "SqlServerDAL/SqlServerDALBase.cs", BuildSqlserverDalBase());
+            WriteFile(path, "DALFactory/DataAccess.cs", BuildDataAccess(tableList.ToArray()));
+            WriteFile(path, "BLL/BLL.cs", BuildBLL());
+            WriteFile(path, "BLL/IBLLBase.cs", BuildIBLLBase());
+            WriteFile(path, "Common/DBValueConvert.cs", BuildDBvalueConvert());
+            WriteFile(path, "Common/ConnectionStringLib.cs", BuildConnectionLib());
+            WriteFile(path, "Common/JsonHelper.cs", BuildJsonHelper());
+            WriteFile(path, "Common/SqlHelper.cs", BuildSqlHelper());
+            WriteFile(path, "Common/NpgsqlHelper.cs", BuildNpgsqlHelper());
+            WriteFile(path, "Common/OleDbHelper.cs", BuildOledbHelper());
+            WriteFile(path, "Web/Management/ProcRequest/Proc.cs", BuildProc());
+            WriteFile(path, "Web/Management.html", BuildExtManagement(tables));
+            WriteFile(path, "Web/Web.config", BuildWebConfig());
+
+            WriteFile(path, "Model/Model.csproj", BuildModelCsprj(tableList));
+            WriteFile(path, "IDAL/IDAL.csproj", BuildIDALCsprj(tableList));
+            WriteFile(path, "SqlServerDAL/SqlServerDAL.csproj", BuildSqlServerDALCsprj(tableList));
+            WriteFile(path, "AccessDAL/AccessDAL.csproj", BuildAccessDALCsprj(tableList));
+            WriteFile(path, "DALFactory/DALFactory.csproj", BuildDALFactory(tableList));
+            WriteFile(path, "BLL/BLL.csproj", BuildBLLCsprj(tableList));
+            WriteFile(path, "Common/Common.csproj", BuildCommonCsprj());
+            WriteFile(path, "Web/Web.csproj", BuildWebCsprj(tableList));
+            WriteFile(path, "Model/Properties/AssemblyInfo.cs", BuildAssemblyInfo("Model", Setting.Model_Guid));
+            WriteFile(path, "IDAL/Properties/AssemblyInfo.cs", BuildAssemblyInfo("IDAL", Setting.IDAL_Guid));
+            WriteFile(path, "SqlServerDAL/Properties/AssemblyInfo.cs", BuildAssemblyInfo("SqlServerDAL", Setting.SqlServerDAL_Guid));
+            WriteFile(path, "AccessDAL/Properties/AssemblyInfo.cs", BuildAssemblyInfo("AccessDAL", Setting.AccessDAL_Guid));
+            WriteFile(path, "DALFactory/Properties/AssemblyInfo.cs", BuildAssemblyInfo("DALFactory", Setting.DALFactory_Guid));
+            WriteFile(path, "BLL/Properties/AssemblyInfo.cs", BuildAssemblyInfo("BLL", Setting.BLL_Guid));
+            WriteFile(path, "Common/Properties/AssemblyInfo.cs", BuildAssemblyInfo("Common", Setting.Common_Guid));
+            WriteFile(path, "Web/Properties/AssemblyInfo.cs", BuildAssemblyInfo("Web", Setting.WEB_Guid));
+            WriteFile(path, Setting.SolutionName + ".sln", BuildSolution());
             return true;
         }
 
+        /// <summary>
+        /// 生成一个表的文件，返回该表的存储过程
+        /// </summary>
         public string BuldFile(string tablename, List<Colum> colums, string path)
         {
             string text = "";
+            WriteFile(path, "Model/Model_" + tablename + ".cs", BuildModelCsCode(tablename, colums));
+            WriteFile(path, "SqlServerDAL/DAL_" + tablename + ".cs", BuildDALCsCode(tablename, colums));
+            WriteFile(path, "AccessDAL/DAL_" + tablename + ".cs", BuildAccessDal(tablename, colums));
+            WriteFile(path, "BLL/BLL_" + tablename + ".cs", BuildBLLCsCode(tablename, colums));
+            WriteFile(path, "Web/js/customize/grid/ext_add_" + tablename + ".js", BuildExtAddCode(tablename, colums));
+            WriteFile(path, "Web/js/customize/grid/ext_editgrid_" + tablename + ".js", BuildExtGridCode(tablename, colums));
+            WriteFile(path, "Web/Management/ProcRequest/Proc_" + tablename + ".ashx", BuildAjaxProcPage(tablename, colums));
+            WriteFile(path, "Web/Management/ProcRequest/Proc_" + tablename + ".ashx.cs", BuildAjaxProc(tablename, colums));
+            string controls = "Web/Controls/" + tablename + "/";
+            WriteFile(path, controls + "Add.ascx", BuildAddUCASCX(tablename, colums));
+            WriteFile(path, controls + "Add.ascx.cs", BuildAddUCCS(tablename, colums));
+            WriteFile(path, controls + "Add.ascx.designer.cs", BuildAddUCDesigner(tablename, colums));
+            WriteFile(path, controls + "ShowList.ascx", BuildShowListASCX(tablename, colums));
+            WriteFile(path, controls + "ShowList.ascx.cs", BuildShowListCS(tablename, colums));
+            WriteFile(path, controls + "ShowList.ascx.designer.cs", BuildShowListDesigner(tablename, colums));
+            WriteFile(path, controls + "Modify.ascx", BuildModifyASCX(tablename, colums));
+            WriteFile(path, controls + "Modify.ascx.cs", BuildModifyCS(tablename, colums));
+            WriteFile(path, controls + "Modify.ascx.designer.cs", BuildModifyDesigner(tablename, colums));
+            if (Setting.Dbtype == "mssql")
+            {
+                text += BuildSqlServerInsertProc(tablename, colums);
+                text += BuildUpdateSqlServerProc(tablename, colums);
+                text += BuildUpdateAllowNullSqlServerProc(tablename, colums);
+                text += BuildSqlServerDeleteProc(tablename, colums);
+                text += BuildDeleteListSqlServerProc(tablename, colums);
+                text += BuildSqlServerDeleteByWhereProc(tablename, colums);
+                text += BuildSelectSqlServerProc(tablename, colums);
+                text += BuildSelectEqualSqlServerProc(tablename, colums);
+                text += BuildSelectSqlByWhereSqlServerProc(tablename, colums);
+                text += BuildExistsSqlServerProc(tablename, colums);
+                text += BuildGetMaxIdSqlServerProc(tablename, colums);
+                text += BuildGetCountSqlServerProc(tablename, colums);
+            }
+            else
+                text += BuildProc(tablename, colums);
             return text;
+        }
+
+        private static void WriteFile(string path, string file, string text)
+        {
+            IOHelper.WriteFile(text, Path.Combine(path, file));
         }
 
         public DataTable GetFK(string tablename)

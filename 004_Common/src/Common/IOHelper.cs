@@ -43,7 +43,7 @@ namespace Common
         /// </param>
         public static void WriteFile(String content, String filepath, FileMode mode)
         {
-            String dirpath = filepath.Substring(0, filepath.LastIndexOf("\\"));
+            String dirpath = Path.GetDirectoryName(filepath);
             if (!Directory.Exists(dirpath))
             {
                 Directory.CreateDirectory(dirpath);
