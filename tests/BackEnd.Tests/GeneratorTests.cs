@@ -41,11 +41,13 @@ namespace BackEnd.Tests
                 "public class Model_product", "public int? id", "public string name", "public string description", "public DateTime? created", "public bool? active");
             AssertHolds(m_Builder.BuildDALCsCode("product", m_Colums), "namespace Shop.SqlServerDAL", "class DAL_product :  SqlServerDALBase<Model_product>");
             AssertHolds(m_Builder.BuildBLLCsCode("product", m_Colums), "namespace Shop.BLL", "class BLL_product:IBLL<Model_product>",
-                "Insert(SqlTransaction transaction, Model_product p_product)", "model.id = id;");
+                "Insert(SqlTransaction transaction, Model_product p_product)", "model.id = id;",
+                "DALFactory.DataAccess.product;", "GetList((SqlTransaction)null, p_product)");
             AssertHolds(m_Builder.BuildAccessDal("product", m_Colums), "namespace Shop.AccessDAL", "class DAL_product : Shop.IDAL.IDAL<Model_product>",
                 "insert into product([name],[description],[stock],[created],[active],[categoryid]) values(@name,@description,@stock,@created,@active,@categoryid)",
                 "parameters[0].OleDbType = OleDbType.VarChar", "parameters[3].OleDbType = OleDbType.Date", "parameters[4].OleDbType = OleDbType.Boolean",
-                "model.stock=DbValueConvert<Int32>.ConvertByDbValue(dr[\"stock\"]);");
+                "model.stock=DbValueConvert<Int32>.ConvertByDbValue(dr[\"stock\"]);",
+                "IDAL<Model_product>.GetList(Model_Pagination pagination, string sql)");
         }
 
         [Fact]

@@ -277,7 +277,7 @@ namespace [namespace].BLL
 {
     public class BLL_[tablename]:IBLL<Model_[tablename]>
     {
-        private IDAL<Model_[tablename]> dal = DALFactory.DataAccess.CreateDal[tablename]();
+        private IDAL<Model_[tablename]> dal = DALFactory.DataAccess.[tablename];
 
         public int Insert(Model_[tablename] p_[tablename])
         {
@@ -428,7 +428,7 @@ namespace [namespace].BLL
 
         public List<Model_[tablename]> GetList(Model_[tablename] p_[tablename])
         {
-            return GetList((DbTransaction)null, p_[tablename]);
+            return GetList(([DBTransaction])null, p_[tablename]);
         }
 
         public List<Model_[tablename]> GetList([DBTransaction] trans, Model_[tablename] p_[tablename])
@@ -2685,6 +2685,11 @@ namespace [namespace].AccessDAL
         DbDataReader IDAL<Model_[tablename]>.GetDataReader(Model_Pagination pagination, string sql)
         {
             throw new NotImplementedException();
+        }
+
+        List<Model_[tablename]> IDAL<Model_[tablename]>.GetList(Model_Pagination pagination, string sql)
+        {
+            return GetList(null, pagination, sql);
         }
 
         public Model_[tablename] GetModel(int id)
