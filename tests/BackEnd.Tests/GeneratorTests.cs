@@ -47,7 +47,8 @@ namespace BackEnd.Tests
                 "insert into product([name],[description],[stock],[created],[active],[categoryid]) values(@name,@description,@stock,@created,@active,@categoryid)",
                 "parameters[0].OleDbType = OleDbType.VarChar", "parameters[3].OleDbType = OleDbType.Date", "parameters[4].OleDbType = OleDbType.Boolean",
                 "model.stock=DbValueConvert<Int32>.ConvertByDbValue(dr[\"stock\"]);",
-                "IDAL<Model_product>.GetList(Model_Pagination pagination, string sql)");
+                "IDAL<Model_product>.GetList(Model_Pagination pagination, string sql)",
+                "sqlWhere += \" and name like  '%\" + maxM.name.ToString().Replace(\"'\", \"''\") + \"%'\";", "Model_product model = p_product;");
         }
 
         [Fact]
@@ -56,11 +57,15 @@ namespace BackEnd.Tests
             AssertHolds(m_Builder.BuildSqlServerInsertProc("product", m_Colums), "drop procedure up_add_product", "CREATE PROCEDURE up_add_product",
                 "@p_name varchar(50) = null", "@p_description text = null", "insert into product([name],[description],[stock],[created],[active],[categoryid])");
             AssertHolds(m_Builder.BuildUpdateSqlServerProc("product", m_Colums), "CREATE PROCEDURE up_update_product", "@p_name varchar(50),",
-                "CONVERT(varchar, @p_created, 120 )", "cast(@p_stock as varchar(50))", "where id =");
+                "CONVERT(varchar, @p_created, 120 )", "cast(@p_stock as varchar(50))", "where id =",
+                "'name = cast(@p_name as varchar(50)),'", "exec sp_executesql @strsql, N'\r\n@p_id int,\r\n@p_name varchar(50),", "', @p_id,@p_name,@p_description,");
             AssertHolds(m_Builder.BuildUpdateAllowNullSqlServerProc("product", m_Colums), "update product set [name] = @p_name", "where id = @p_id");
             AssertHolds(m_Builder.BuildSelectSqlServerProc("product", m_Colums), "CREATE PROCEDURE up_select_product", "@p_max_stock int = null",
-                "@p_min_stock int=null", "@p_name varchar(50) = null", "@p_description varchar(4000) = null", "@p_active bit = null", "set @FromStr = 'product'");
-            AssertHolds(m_Builder.BuildSelectEqualSqlServerProc("product", m_Colums), "CREATE PROCEDURE up_selectequal_product", "@p_stock int = null");
+                "@p_min_stock int=null", "@p_name varchar(50) = null", "@p_description varchar(4000) = null", "@p_active bit = null", "set @FromStr = 'product'",
+                "' and name like ''%'' + @p_name + ''%'''", "set @limit = 100000", "exec sp_executesql @PageSql, N'\r\n\t@p_max_id int,\r\n\t@p_min_id int,\r\n\t@p_name varchar(50),",
+                "N'@a int output,\r\n\t@p_max_id int,", "@recordCount output,@p_max_id,@p_min_id,@p_name,@p_description,@p_max_stock,");
+            AssertHolds(m_Builder.BuildSelectEqualSqlServerProc("product", m_Colums), "CREATE PROCEDURE up_selectequal_product", "@p_stock int = null",
+                "' and name = cast (@p_name as varchar(2000))'", "', @p_id,@p_name,");
             AssertHolds(m_Builder.BuildSelectSqlByWhereSqlServerProc("product", m_Colums), "CREATE PROCEDURE up_selectbywhere_product");
             AssertHolds(m_Builder.BuildSqlServerDeleteProc("product", m_Colums), "CREATE PROCEDURE  up_del_product (@p_id int)");
             AssertHolds(m_Builder.BuildDeleteListSqlServerProc("product", m_Colums), "CREATE PROCEDURE up_delarr_product");

@@ -61,6 +61,8 @@ namespace BackEnd.Tests
             Assert.Equal(1, TestDb.Execute(conn, "select up_update_customer(10, 'Bobby', null, null)"));
             Assert.Equal("Bobby", TestDb.Execute(conn, "select name from customer where id = 10"));
             Assert.Equal(-1, TestDb.Execute(conn, "select up_update_customer(99, 'Nobody', null, null)"));
+            Assert.Equal(1, TestDb.Execute(conn, "select up_update_customer(10, 'O''Brien', null, null)"));
+            Assert.Equal("O'Brien", TestDb.Execute(conn, "select name from customer where id = 10"));
 
             Assert.Equal(2, TestDb.Execute(conn, "select up_getcount_customer()"));
             Assert.Equal(1, TestDb.Execute(conn, "select up_getcountbyfield_customer(null, null, null, null, null, true)"));
@@ -72,6 +74,11 @@ namespace BackEnd.Tests
             Assert.Equal(-1, TestDb.Execute(conn, "select up_del_customer(1)"));
             Assert.Equal(1, TestDb.Execute(conn, "select up_delarr_customer('10')"));
             Assert.Equal(0, TestDb.Execute(conn, "select up_getcount_customer()"));
+
+            // a bigint column is searched by a range, as the select function's parameters say
+            TestDb.Execute(conn, "create table ledger(id serial primary key, total bigint); insert into ledger(total) values (5000000000)");
+            TestDb.Execute(conn, m_Builder.BuildSelectProc("ledger", new List<Colum> { new Colum("id", "int4"), new Colum("total", "bigint") }));
+            Assert.Equal(5000000000L, TestDb.Execute(conn, "select total from up_select_ledger(null, null, null, 4000000000)"));
         }
     }
 }

@@ -448,7 +448,16 @@ namespace [namespace]
 
         public static TReader ExecuteReader(string connectionString, CommandType commandType, string commandText, params TParameter[] paras)
         {
-            return (TReader)CreateCommand(connectionString, commandType, commandText, paras).ExecuteReader(CommandBehavior.CloseConnection);
+            DbCommand cmd = CreateCommand(connectionString, commandType, commandText, paras);
+            try
+            {
+                return (TReader)cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                cmd.Connection.Close();
+                throw;
+            }
         }
 
         public static TReader ExecuteReader(CommandType commandType, TTransaction trans, string commandText, params TParameter[] paras)

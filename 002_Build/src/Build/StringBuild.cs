@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
+using System.Text.RegularExpressions;
 using Model;
 using Common;
 
@@ -609,11 +610,15 @@ AS
 
 	
     if(not exists(select 1 from [tablename] where [columid] = @p_[columid])) 
+    begin
     	select -1;
+    	return;
+    end
 	delete from [tablename] where [columid] = @p_[columid];
-    select 1;
 	if @@error<>0
     	select -2;
+    else
+        select 1;
 
 Go
 ";
@@ -634,7 +639,7 @@ begin
 
     strsql:= substring(strsql from 1 for char_length(strsql)-1);
     strsql:= strsql || ' where [columid] =' || cast(p_[columid] as varchar(20));
-    execute(strsql);
+    execute strsql using [usingvalues];
     return 1; 
     EXCEPTION
 	WHEN others THEN
@@ -644,10 +649,13 @@ $body$
 LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;";
 
         private const string SQL_UPDATEFORSQLSERVER = @"CREATE PROCEDURE [functionname] ([parameterlist]) AS
-declare @strsql varchar(max);
+declare @strsql nvarchar(max);
 
     if(not exists(select 1 from [tablename] where [columid] = @p_[columid])) 
+    begin
     		select -1;
+    		return;
+    end
     set @strsql= 'update [tablename] set ';
     
 [parameterlistisnotnullupdate]
@@ -656,13 +664,14 @@ declare @strsql varchar(max);
 	begin
 		set @strsql = substring(@strsql,1, len(@strsql)-1);
 		set @strsql = @strsql +  ' where [columid] =' +  cast(@p_[columid] as varchar(20));
-		execute(@strsql);
-		select 1; 
+		exec sp_executesql @strsql, N'[executeparameters]', [executevalues];
+		if @@error<>0
+			select -2;
+		else
+			select 1; 
 	end
     else
         select -1;
-   if @@error<>0
-    	select -2;
 GO
 ";
 
@@ -670,13 +679,16 @@ GO
         private const string SQL_UPDATEALLOWNULLFORSQLSERVER = @"CREATE PROCEDURE [functionname] ([parameterlist]) AS
 
     if(not exists(select 1 from [tablename] where [columid] = @p_[columid])) 
+    begin
     		select -1;
+    		return;
+    end
     
  [parameterlistupdateallownull]
-            select 1;
-   
     if @@error<>0
     	    select -2;
+    else
+            select 1;
 GO
 ";
 
@@ -710,7 +722,7 @@ AS
     if(@start is null)
 		set @start = 0
 	if(@limit is null or @limit = 0)
-		set @limit = -1
+		set @limit = 100000
 	if(@colums is null)
 		set @colums = '*'
 	if @OrderByStr <> ''
@@ -740,7 +752,7 @@ AS
 	if(@aggregate = 'sum' or substring(@colums,1,5) = 'count' or @aggregate = 'max' or @aggregate = 'min' or @aggregate='avg')
     begin 
 		set @PageSql = 'select ' + @colums  + ' FROM [tablename] ' + @WhereStr
-        exec sp_executesql @PageSql
+        exec sp_executesql @PageSql, N'[executeparameters]', [executevalues]
         return
 	end
 	else
@@ -756,12 +768,12 @@ AS
 	    + ' FROM OrderedResults WHERE RowNumber between ' 
 	    + cast(@start +1 as varchar(10)) + ' and '  
 	    + cast(@start + @limit as varchar(10))
-        exec sp_executesql @PageSql
+        exec sp_executesql @PageSql, N'[executeparameters]', [executevalues]
     end
 	
 ----------------------------------------------------------------------------------------------------------------------------------------------
 	set @CountSql = 'select @a=count(1)  from ' + @FromStr + @WhereStr
-	exec sp_executesql @CountSql,N'@a int output',@recordCount output 
+	exec sp_executesql @CountSql,N'@a int output,[executeparameters]',@recordCount output,[executevalues]
 	-----返回总页数
 	if @recordCount <= @limit
 	    set @CountPage = 1
@@ -981,7 +993,6 @@ BEGIN
     return 1;
 EXCEPTION
 	when others then
-		rollback;  
     return -2;  
 END;
 $body$
@@ -994,10 +1005,10 @@ as
 	set @delSql = 'delete from [tablename] where [columid] in (' + @p_instr +')'
 	 
 	exec(@delSql) 
-	select 1
- 
 	if @@error<>0
     	select -2;
+	else
+		select 1
 go
 ";
         public string BuildAccessDal(string tablename, List<Colum> colums)
@@ -1071,6 +1082,17 @@ go
             return outstr;
         }
 
+        /// <summary>
+        /// 动态 SQL 以参数执行：sp_executesql 的参数表为存储过程的参数（去掉默认值），参数值为同名参数
+        /// </summary>
+        private string ReplaceExecuteParameters(string str, string parameterlist)
+        {
+            string values = "";
+            foreach (Match m in Regex.Matches(parameterlist, @"@p_\w+"))
+                values += m.Value + ",";
+            return str.Replace("[executeparameters]", Regex.Replace(parameterlist, @"\s*=\s*null", "")).Replace("[executevalues]", values.Substring(0, values.Length - 1));
+        }
+
         public string BuildExtManagement(DataTable tables)
         {
             string str = JSCODE_EXT2_2_MANAGEMENT;
@@ -1098,7 +1120,7 @@ go
             {
                 if (col == colums[0])
                     continue;
-                if (col.ColumName.ToLower().LastIndexOf("url") == col.ColumName.Length - 3 )
+                if (col.ColumName.ToLower().EndsWith("url"))
                 {
                     upload += @"$('#[columname]' + idstr).dblclick(function() {
             var win = new UploadImageWindowX({ modal: false, iconCls: ""icon-img"",
@@ -1620,15 +1642,18 @@ go
             str = SQL_UPDATE.Replace("[functionname]", Setting.ProcPrefix + "update_" + tablename).Replace("[tablename]", tablename).Replace("[returntype]", "integer");
             string parameterlist = null;
             string parameterlistisnotnullupdate = null;
+            string usingvalues = null;
             foreach (Colum c in colums)
             {
                 if (c != colums[0] || String.IsNullOrEmpty(c.ColumDefaultValue))
-                    parameterlistisnotnullupdate = parameterlistisnotnullupdate + lineStr + "\tif(p_" + c.ColumName + " is not null) then \r\n " + indentStr + "strsql:= strsql || '" + c.ColumName + " = ''' || p_" + c.ColumName + " ||''',' ; " + indentStr + "\r\n\tend if;";
+                    parameterlistisnotnullupdate = parameterlistisnotnullupdate + lineStr + "\tif(p_" + c.ColumName + " is not null) then \r\n " + indentStr + "strsql:= strsql || '" + c.ColumName + " = $" + (colums.IndexOf(c) + 1) + ",' ; " + indentStr + "\r\n\tend if;";
 
                 parameterlist = parameterlist + "p_" + c.ColumName + " " + c.ColumDbType + ",";
+                usingvalues = usingvalues + "p_" + c.ColumName + ",";
             }
             parameterlist = parameterlist.Substring(0, parameterlist.Length - 1);
             str = str.Replace("[parameterlist]", parameterlist);
+            str = str.Replace("[usingvalues]", usingvalues.Substring(0, usingvalues.Length - 1));
             str = str.Replace("[parameterlistisnotnullupdate]", parameterlistisnotnullupdate);
             str = str.Replace("[columid]", colums[0].ColumName);
             return str;
@@ -1657,9 +1682,9 @@ go
                     else if (colType.IndexOf("bit") >= 0 || colType.IndexOf("bool") >= 0)
                         fieldlenstr = "20";
                     if (c.ColumDbType == "datetime" || c.ColumDbType == "date")
-                        parameterlistisnotnullupdate = parameterlistisnotnullupdate + lineStr + "\tif(@p_" + c.ColumName + " is not null)  \r\n " + indentStr + "set  @strsql = @strsql + '" + c.ColumName + " = ''' + CONVERT(varchar, @p_" + c.ColumName + ", 120 )  +''',' ; " + indentStr + "\r\n\t";
+                        parameterlistisnotnullupdate = parameterlistisnotnullupdate + lineStr + "\tif(@p_" + c.ColumName + " is not null)  \r\n " + indentStr + "set  @strsql = @strsql + '" + c.ColumName + " = CONVERT(varchar, @p_" + c.ColumName + ", 120 ),' ; " + indentStr + "\r\n\t";
                     else
-                        parameterlistisnotnullupdate = parameterlistisnotnullupdate + lineStr + "\tif(@p_" + c.ColumName + " is not null)  \r\n " + indentStr + "set  @strsql = @strsql + '" + c.ColumName + " = ''' +  cast(@p_" + c.ColumName + " as varchar(" + fieldlenstr + ")) +''',' ; " + indentStr + "\r\n\t";
+                        parameterlistisnotnullupdate = parameterlistisnotnullupdate + lineStr + "\tif(@p_" + c.ColumName + " is not null)  \r\n " + indentStr + "set  @strsql = @strsql + '" + c.ColumName + " = cast(@p_" + c.ColumName + " as varchar(" + fieldlenstr + ")),' ; " + indentStr + "\r\n\t";
 
 
                 }
@@ -1672,6 +1697,7 @@ go
             }
             parameterlist = parameterlist.Substring(0, parameterlist.Length - 1);
             str = str.Replace("[parameterlist]", parameterlist);
+            str = ReplaceExecuteParameters(str, parameterlist);
             str = str.Replace("[parameterlistisnotnullupdate]", parameterlistisnotnullupdate);
             str = str.Replace("[columid]", colums[0].ColumName);
 
@@ -1755,6 +1781,7 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
             parameterlist = parameterlist.Substring(0, parameterlist.Length - 1);
             columnamelist = columnamelist.Substring(0, columnamelist.Length - 1);
             str = str.Replace("[parameterlist]", parameterlist);
+            str = ReplaceExecuteParameters(str, parameterlist);
             str = str.Replace("[wheresql]", wheresql);
             str = str.Replace("[columnamelist]", columnamelist);
             return GetDropProc(Setting.ProcPrefix + "select_" + tablename) + str;
@@ -1795,6 +1822,7 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
             parameterlist = parameterlist.Substring(0, parameterlist.Length - 1);
             columnamelist = columnamelist.Substring(0, columnamelist.Length - 1);
             str = str.Replace("[parameterlist]", parameterlist);
+            str = ReplaceExecuteParameters(str, parameterlist);
             str = str.Replace("[wheresql]", wheresql);
             str = str.Replace("[columnamelist]", columnamelist);
 
@@ -1984,7 +2012,7 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
             if (Setting.Dbtype == "mssql")
                 return GetSelectSqlServerWhereSqlByDbType(dbtype, colname);
             string lowerType = ClassConvert.GetTypeByDbType(dbtype).ToLower();
-            if (lowerType == "datetime" || lowerType == "int" || lowerType == "samllint" || lowerType == "int16" || lowerType == "float")
+            if (lowerType == "datetime" || lowerType == "int" || lowerType == "samllint" || lowerType == "int16" || lowerType == "float" || lowerType == "int64")
                 return indentStr + "and (p_max_" + colname + " is null or " + colname + " <= p_max_" + colname + ") \r\n" +
                 indentStr + "and (p_min_" + colname + " is null or " + colname + " >= p_min_" + colname + ") \r\n";
             else if (lowerType == "string")
@@ -2003,7 +2031,7 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
             else if (lowerType == "bool")
                 return lineStr + "if (maxM." + colname + " != null) \r\n\t sqlWhere += \" and " + colname + " =\" + maxM." + colname + "; ";
             else
-                return lineStr + "if (maxM." + colname + " != null) \r\n\t sqlWhere += \" and " + colname + " like  '%\" + maxM." + colname + " + \"%'\"; ";
+                return lineStr + "if (maxM." + colname + " != null) \r\n\t sqlWhere += \" and " + colname + " like  '%\" + maxM." + colname + ".ToString().Replace(\"'\", \"''\") + \"%'\"; ";
         }
 
         private string GetGetListByWhereX(string dbtype, string colname)
@@ -2016,7 +2044,7 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
             else if (lowerType == "bool")
                 return lineStr + "if (maxM." + colname + " != null) \r\n\t sqlWhere += \" and " + colname + " =\" + maxM." + colname + "; ";
             else
-                return lineStr + "if (maxM." + colname + " != null) \r\n\t sqlWhere += \" and " + colname + " =  '\" + maxM." + colname + " + \"'\"; ";
+                return lineStr + "if (maxM." + colname + " != null) \r\n\t sqlWhere += \" and " + colname + " =  '\" + maxM." + colname + ".ToString().Replace(\"'\", \"''\") + \"'\"; ";
         }
         private string GetSelectSqlServerWhereSqlByDbType(string dbtype, string colname)
         {
@@ -2034,7 +2062,7 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
             else if (lowerType == "bool")
                 return "\tif(@p_" + colname + " is not null)\r\n\t\tset  @WhereStr =  @WhereStr + ' and " + colname + " = ' + cast( @p_" + colname + " as varchar(10))";
             else
-                return "\tif(@p_" + colname + " is not null)\r\n\t\tset  @WhereStr =  @WhereStr + ' and " + colname + " like ''%' + @p_" + colname + " +   '%'''";
+                return "\tif(@p_" + colname + " is not null)\r\n\t\tset  @WhereStr =  @WhereStr + ' and " + colname + " like ''%'' + @p_" + colname + " + ''%'''";
 
 
         }
@@ -2048,7 +2076,7 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
         {
             string lowerType = ClassConvert.GetTypeByDbType(dbtype).ToLower();
             return "\tif(@p_" + colname + " is not null) \r\n\t " +
-                "set  @WhereStr =  @WhereStr + ' and " + colname + " = ''' + cast (@p_" + colname + " as varchar(2000)) + ''''";
+                "set  @WhereStr =  @WhereStr + ' and " + colname + " = cast (@p_" + colname + " as varchar(2000))'";
         }
 
 
@@ -2428,7 +2456,7 @@ namespace [namespace].AccessDAL
             {
                 if (p_[tablename].[columid] == null || p_[tablename].[columid] <= 0)
                 {
-                    Model_[tablename] model = new Model_[tablename]();
+                    Model_[tablename] model = p_[tablename];
                     Model_Selector<Model_[tablename]> selector = new Model_Selector<Model_[tablename]>(model,null,null);
                     List<Model_[tablename]> modelList = GetList(transaction, selector);
                     if (modelList == null || modelList.Count <= 0)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security;
 using Common;
 
 namespace Build
@@ -247,7 +248,7 @@ EndProject
 
         public string BuildWebConfig()
         {
-            return CODE_WEBCONFIG.Replace("[connstring]", Setting.ConnString).Replace("[procprefix]", Setting.ProcPrefix);
+            return CODE_WEBCONFIG.Replace("[connstring]", SecurityElement.Escape(Setting.ConnString)).Replace("[procprefix]", SecurityElement.Escape(Setting.ProcPrefix));
         }
 
         public string NewGuid()
