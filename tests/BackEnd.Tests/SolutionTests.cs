@@ -42,6 +42,11 @@ namespace BackEnd.Tests
             Assert.Contains("loadGrid(\"customer\", this, $('#hiddencustomerid' + idstr)[0],\"id\")", form);
             Assert.Contains("DropDownListcustomerid", File.ReadAllText(Path.Combine(folder, "Web", "Controls", "orders", "Add.ascx")));
             Directory.Delete(folder, true);
+
+            // a bare file name is written to the current folder
+            Common.IOHelper.WriteFile("text", "backend_bare_name.txt");
+            Assert.Equal("text", File.ReadAllText("backend_bare_name.txt"));
+            File.Delete("backend_bare_name.txt");
         }
     }
 }

@@ -143,7 +143,7 @@ namespace Common
             {
                 return "Int64";
             }
-            else if (typex_lower.IndexOf("int") >= 0)
+            else if (typex_lower.IndexOf("int") >= 0 && typex_lower.IndexOf("interval") < 0 && typex_lower.IndexOf("point") < 0)
             {
                 return "int";
             }

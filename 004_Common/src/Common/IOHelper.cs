@@ -44,7 +44,7 @@ namespace Common
         public static void WriteFile(String content, String filepath, FileMode mode)
         {
             String dirpath = Path.GetDirectoryName(filepath);
-            if (!Directory.Exists(dirpath))
+            if (dirpath != "" && !Directory.Exists(dirpath))
             {
                 Directory.CreateDirectory(dirpath);
             }
