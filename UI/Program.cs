@@ -10,7 +10,7 @@ namespace UI
     /// </summary>
     public static class Program
     {
-        private const string USAGE = "usage: dotnet run --project 000_UI -- <pgsql|mssql> \"<connection string>\" <namespace> <folder> [procedure prefix]";
+        private const string USAGE = "usage: dotnet run --project UI -- <pgsql|mssql> \"<connection string>\" <namespace> <folder> [procedure prefix]";
 
         public static int Main(string[] args)
         {
