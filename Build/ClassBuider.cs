@@ -79,7 +79,7 @@ namespace Build
         public string BuildProc()
         {
 
-            return CODE_PROC.Replace("[namespace]", Common.Setting.NameSpaceCode); ;
+            return CODE_PROC.Replace("[namespace]", Common.Setting.NameSpaceCode);
         }
         #endregion
 

@@ -1429,7 +1429,7 @@ go
             string copyequalmaxobjtoparas = null;
             string inparameterlist = null;
             string equalinparameterlist = null;
-            string i = null;
+            string selectparametervalueitem = null;
             int index = 0;
             int selectIndex = 0;
             int newindex = 0;
@@ -1448,7 +1448,7 @@ go
                 equalselectparameteritem = equalselectparameteritem + lineStr + GetSelectEqualParameterByDbType(colum.ColumDbType, colum.ColumName, colum.FieldLength);
                 inparameterlist += GetSelectInParameter(colum.ColumDbType, colum.ColumName);
                 equalinparameterlist += GetSelectEqualInParameter(colum.ColumName);
-                i += GetSelectParameterValue(colum.ColumDbType, colum.ColumName, selectIndex, out newindex);
+                selectparametervalueitem += GetSelectParameterValue(colum.ColumDbType, colum.ColumName, selectIndex, out newindex);
                 copyequalmaxobjtoparas = copyequalmaxobjtoparas + "paras[" + index + "].Value = maxObj." + colum.ColumName + ";\r\n";
                 selectIndex = newindex;
                 index++;
@@ -1466,7 +1466,7 @@ go
             str = str.Replace("[parametervalueitem] = [parameteritem]", parameteritem);
             str = str.Replace("[parametervalueitemforupdate] = [parameteritemforupdate]", selectparameteritemforupdate);
             str = str.Replace("[parametervalueitemallownull] = [parameteritemallownull]", parameteritemallownull);
-            str = str.Replace("[selectparametervalueitem] = [selectparameteritem]", i);
+            str = str.Replace("[selectparametervalueitem] = [selectparameteritem]", selectparametervalueitem);
             str = str.Replace("[equalselectparametervalueitem] = [equalselectparameteritem]", copyequalmaxobjtoparas);
 
             str = str.Replace("[modelitemvalue] = [columitemvalue]", columitem);
@@ -1669,8 +1669,7 @@ go
             {
                 if (c != colums[0] || String.IsNullOrEmpty(c.ColumDefaultValue))
                 {
-                    int fieldlen = 4000;
-                    string fieldlenstr = fieldlen.ToString();
+                    string fieldlenstr = "4000";
                     string colType = c.ColumDbType.ToLower();
 
                     if (colType.IndexOf("text") >= 0)
@@ -1951,7 +1950,6 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
 
         private string GetSelectInParameter(string dbtype, string colname)
         {
-            string param = GetDbTypeForParameter(dbtype);
             string lowerType = ClassConvert.GetTypeByDbType(dbtype).ToLower();
             if (lowerType == "datetime" || lowerType == "int" || lowerType == "int16" || lowerType == "float" || lowerType == "int64" || lowerType == "decimal")
                 return "@p_max_" + colname + ",@p_min_" + colname + ",";
@@ -1964,7 +1962,6 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
         }
         private string GetSelectParameterValue(string dbtype, string colname, int i, out int index)
         {
-            string param = GetDbTypeForParameter(dbtype);
             string lowerType = ClassConvert.GetTypeByDbType(dbtype).ToLower();
             string starttab = "\t\t\t\t";
             if (lowerType == "datetime" || lowerType == "int" || lowerType == "float" || lowerType == "int16" || lowerType == "int64")
@@ -1999,7 +1996,6 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
         private string GetSelectEqualParameterByDbType(string dbtype, string colname, int fieldLength)
         {
             string param = GetDbTypeForParameter(dbtype, fieldLength);
-            string lowerType = ClassConvert.GetTypeByDbType(dbtype).ToLower();
             string starttab = "\t\t\t\t";
 
             return starttab + "new " + Setting.DBParameter + "(\"@p_" + colname + "\", " + param + "),";
@@ -2068,13 +2064,11 @@ LANGUAGE 'plpgsql' VOLATILE CALLED ON NULL INPUT SECURITY INVOKER;
         }
         private string GetSelectEqualWhereSqlByDbType(string dbtype, string colname)
         {
-            string lowerType = ClassConvert.GetTypeByDbType(dbtype).ToLower();
             return indentStr + "and (p_" + colname + " is null or " + colname + " = p_" + colname + ")";
         }
 
         private string GetSelectSqlServerEqualWhereSqlByDbType(string dbtype, string colname)
         {
-            string lowerType = ClassConvert.GetTypeByDbType(dbtype).ToLower();
             return "\tif(@p_" + colname + " is not null) \r\n\t " +
                 "set  @WhereStr =  @WhereStr + ' and " + colname + " = cast (@p_" + colname + " as varchar(2000))'";
         }

@@ -45,7 +45,7 @@ namespace DAL
             if (Common.Setting.Dbtype == "pgsql")
                 ds = NpgsqlHelper.ExecuteDataset(Common.Setting.ConnString, CommandType.Text, SQL_GETALLTABLE);
             else if (Common.Setting.Dbtype == "mssql")
-                ds = ds = SqlHelper.ExecuteDataset(Common.Setting.ConnString, CommandType.Text, SQL_GETALLTABLEFORSQLSERVER);
+                ds = SqlHelper.ExecuteDataset(Common.Setting.ConnString, CommandType.Text, SQL_GETALLTABLEFORSQLSERVER);
             return ds;
         }
         public DataSet GetColums(String tablename)
