@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>Jobs 9 and 10: the framework classes and the Visual Studio files.</summary>
+    /// <summary>The framework classes and the Visual Studio files.</summary>
     public class FrameworkTests
     {
         private readonly BuilderFile m_Builder = new BuilderFile();

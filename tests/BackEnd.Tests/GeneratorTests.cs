@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>Jobs 3, 5, 6, 7 and 8: the generators, on one table of several column types; then the type rules.</summary>
+    /// <summary>The generators, on one table of several column types; then the type rules.</summary>
     public class GeneratorTests
     {
         private readonly BuilderFile m_Builder = new BuilderFile();

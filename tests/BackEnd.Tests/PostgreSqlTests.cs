@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>Jobs 1 and 4: reading a PostgreSQL schema, and the PostgreSQL functions at work.</summary>
+    /// <summary>Reading a PostgreSQL schema, and the PostgreSQL functions at work.</summary>
     public class PostgreSqlTests
     {
         private readonly BuilderFile m_Builder = new BuilderFile();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>Job 11: the console start writes a whole solution for a database.</summary>
+    /// <summary>The console start writes a whole solution for a database.</summary>
     public class SolutionTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>Job 2: reading a SQL Server schema, through the SQL Server stand-in.</summary>
+    /// <summary>Reading a SQL Server schema, through the SQL Server stand-in.</summary>
     public class SqlServerTests
     {
         [Fact]
